@@ -696,7 +696,7 @@ namespace Game.Controller
         /// Takes a pooled tower, sets it up for the tile and marks the tile as occupied. isDouble
         /// doubles the damage set by setState, and it is used for towers placed by skills.
         /// </summary>
-        void initTower(int state, GameObject tile, bool isDouble)
+        public void initTower(int state, GameObject tile, bool isDouble)
         {
             AudioManager.Instance.PlayGBuildSuccess();
             GameObject towerGo = ObjectPoolerManager.Instance.TowerPooler.GetPooledObject();

@@ -141,7 +141,7 @@ namespace Game.Screen
 			StartCoroutine(moveCamera());
 		}
 
-		private void initEnemy(int state, int step){
+		public static GameObject initEnemy(int state, int step){
 			GameObject enemy = ObjectPoolerManager.Instance.EnemyPooler.GetPooledObject();
 			enemy.SetActive(true);
 			EnemyModel mEnemy = new EnemyModel();
@@ -160,6 +160,7 @@ namespace Game.Screen
 			enemy.GetComponent<Enemy>().setState(mEnemy);
 			Vector2 position = new Vector2(7.5f, Global.posY[mEnemy.step] + 1);
 			enemy.transform.position = position;
+			return enemy;
 		}
 
 		private void initTower(int state, GameObject tile, bool isDouble){
