@@ -28,6 +28,8 @@ namespace Game.Controller
             Global.statePlayer = 0;
             Global.isPause = false;
             Global.isMarget = false;
+            // No showcase tower waits to come back in a real game.
+            Global.newTower = 0;
             isAllSent = false;
             Global.totalCoin = PlayerPrefs.GetInt(kw.coin);
             if (Global.isSurvival)
