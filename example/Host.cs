@@ -16,17 +16,18 @@ public static class Host
 {
     public const string Help = "commands: wait S | click Type.method [N] | drag X1 Y1 X2 Y2 | tap X Y | key Escape | show | prefs | adfail on|off";
 
+    private static readonly Vector2 Button = new Vector2(0, -6);
+
     public static void Start()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        Time.timeScale = 1;
         Engine.Scenes["Splash"] = () => { MainCamera(); Make("Splash").AddComponent<SplashManager>(); };
         Engine.Scenes["Home"] = BuildHome;
         Engine.Scenes["Menu"] = BuildMenu;
         Engine.Scenes["NewTower"] = BuildNewTower;
         Engine.Scenes["Main"] = BuildMain;
         Engine.Scenes["Store"] = () => MainCamera();
-        Engine.LoadScene("Splash");
+        Engine.Start("Splash");
     }
 
     public static void Execute(string line)
@@ -60,7 +61,12 @@ public static class Host
             return;
         }
         object[] args = method.GetParameters().Select(p => Convert.ChangeType(argument, p.ParameterType)).ToArray();
+        // A press and a release below the field; the button acts on the release.
+        Engine.Mouse(Button, true, true, false);
+        Engine.Step();
+        Engine.Mouse(Button, false, false, true);
         method.Invoke(script, args);
+        Engine.Step();
     }
 
     private static void Drag(Vector2 from, Vector2 to, int steps)
