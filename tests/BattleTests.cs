@@ -139,6 +139,26 @@ public class BattleTests : Play
     }
 
     [Fact]
+    public void BombsAndTheAimedRocketBlastTheEnemiesAround()
+    {
+        Launch(("MaxLevel", 40));
+        Do("click Home.clickPlay\nwait 1\nclick InitCanvas.clickOption 26\nclick InitCanvas.clickOption 2\nclick InitCanvas.clickPlay");
+        Global.totalPrice = 500;
+        Build(1, 3, 0);
+        Build(2, 1, 4);
+        Game.SpriteGame.Enemy near = Walker(1, 2, Column(4) + 1), aimed = Walker(4, 4, 2);
+        aimed.mModel.speed = 0;
+        Do("wait 1.2");
+        Assert.False(near.gameObject.activeSelf);
+        Assert.False(GameObject.Find("Tile1-4").GetComponent<Game.SpriteGame.Tile>().isHasTower);
+
+        // Press the rocket tower and release to arm it, then drag the marker onto the target.
+        Do("tap " + Column(0) + " " + (Lane(3) + 0.3f) + "\ndrag 0 0 2 " + Lane(4));
+        Until(() => !aimed.gameObject.activeSelf, 6);
+        Assert.Contains(Active(ObjectPoolerManager.Instance.Explosion2Pooler), e => e.GetComponent<Game.Manager.Explosion2>().mState == 3);
+    }
+
+    [Fact]
     public void WinningSavesProgressInBothModes()
     {
         Campaign();

@@ -94,13 +94,6 @@ public class LibraryTests : Play
         Assert.Contains(InitMap.map1().SelectMany(w => w.enemy), e => e.state == 14);
     }
 
-    private static Enemy Walker(int state, int step, float x)
-    {
-        Enemy enemy = InitNewTower.initEnemy(state, step).GetComponent<Enemy>();
-        enemy.transform.position = new Vector3(x, Lane(step));
-        return enemy;
-    }
-
     private static Skill Shot(int state, int dame, float x, float y)
     {
         Skill skill = ObjectPoolerManager.Instance.SkillPooler.GetPooledObject().GetComponent<Skill>();

@@ -94,6 +94,13 @@ public abstract class Play : IDisposable
     /// <summary>The world x of a tile column.</summary>
     protected static float Column(int column) { return -5.2f + 1.3f * column; }
 
+    protected static Enemy Walker(int state, int step, float x)
+    {
+        Enemy enemy = Game.Screen.InitNewTower.initEnemy(state, step).GetComponent<Enemy>();
+        enemy.transform.position = new Vector3(x, Lane(step));
+        return enemy;
+    }
+
     protected void Build(int slot, int step, int column)
     {
         Do("click InitCanvas.clickGenerateTower " + slot + "\ndrag 0 -4.5 " + Column(column) + " " + Lane(step));
