@@ -137,7 +137,7 @@ public static class Host
 
     private static void MainCamera()
     {
-        GameObject cam = Make("Main Camera", null, 0, 0);
+        GameObject cam = Make("Main Camera");
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 0, -10);
         With<Camera>(cam);

@@ -10,15 +10,13 @@ namespace UnityEngine
         public const float FixedTime = 0.02f;
         public Vector2 velocity;
         public float gravityScale = 1;
-        public float mass = 1;
 
-        /// <summary>A force applied for one physics step, as the engine's default force mode does.</summary>
-        public void AddForce(Vector2 force) { velocity = velocity + force * (FixedTime / mass); }
+        /// <summary>A force applied for one physics step to a body of mass 1, as the engine's default force mode does.</summary>
+        public void AddForce(Vector2 force) { velocity = velocity + force * FixedTime; }
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         internal virtual bool Contains(Vector2 point) { return false; }
         internal virtual bool Overlaps(Collider2D other) { return false; }
     }

@@ -150,7 +150,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
@@ -222,20 +221,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        private float startedAt = float.NegativeInfinity;
-        private bool stopped = true;
+        private float startedAt = float.NaN;
 
         public bool isPlaying
         {
-            get { return !stopped && (loop || Time.realtimeSinceStartup < startedAt + (clip == null ? 0 : clip.length)); }
+            get { return loop ? !float.IsNaN(startedAt) : Time.realtimeSinceStartup < startedAt + (clip == null ? 0 : clip.length); }
         }
 
-        public void Play()
-        {
-            startedAt = Time.realtimeSinceStartup;
-            stopped = false;
-        }
-
-        public void Stop() { stopped = true; }
+        public void Play() { startedAt = Time.realtimeSinceStartup; }
     }
 }
