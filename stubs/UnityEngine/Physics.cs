@@ -79,24 +79,24 @@ namespace UnityEngine
                 body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
             }
             List<Collider2D> all = Colliders(-1);
+            List<bool> moving = all.Select(c => c.GetComponent<Rigidbody2D>() != null).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
-                    if ((all[i].GetComponent<Rigidbody2D>() != null || all[j].GetComponent<Rigidbody2D>() != null) && all[i].Overlaps(all[j]))
+                    if ((moving[i] || moving[j]) && all[i].Overlaps(all[j]))
                         now.Add((all[i], all[j]));
             var before = touching;
             touching = now;
             foreach (var pair in now.Where(p => !before.Contains(p)).ToList()) Tell(pair, "OnTriggerEnter2D");
-            foreach (var pair in before.Where(p => !now.Contains(p) && p.Item1.gameObject.activeInHierarchy && p.Item2.gameObject.activeInHierarchy).ToList())
-                Tell(pair, "OnTriggerExit2D");
+            foreach (var pair in before.Where(p => !now.Contains(p)).ToList()) Tell(pair, "OnTriggerExit2D");
         }
 
+        /// <summary>Both sides hear of the pair, while both are still active (a message may end one).</summary>
         private static void Tell((Collider2D, Collider2D) pair, string message)
         {
-            foreach (MonoBehaviour mb in Engine.Behaviours(pair.Item1.gameObject))
-                if (pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy) Engine.Send(mb, message, pair.Item2);
-            foreach (MonoBehaviour mb in Engine.Behaviours(pair.Item2.gameObject))
-                if (pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy) Engine.Send(mb, message, pair.Item1);
+            foreach (var (self, other) in new[] { pair, (pair.Item2, pair.Item1) })
+                foreach (MonoBehaviour mb in Engine.Behaviours(self.gameObject))
+                    if (self.gameObject.activeInHierarchy && other.gameObject.activeInHierarchy) Engine.Send(mb, message, other);
         }
     }
 }
