@@ -71,14 +71,25 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         public event EventHandler<EventArgs> OnAdLoaded;
+        /// <summary>A loaded ad is shown once; Show before the next load shows nothing.</summary>
+        private bool loaded;
 
         public InterstitialAd(string adUnitId) { }
 
         public void LoadAd(AdRequest request)
         {
-            AdRequest.Answer("AdMob interstitial", () => OnAdLoaded?.Invoke(this, EventArgs.Empty), () => { });
+            AdRequest.Answer("AdMob interstitial", () =>
+            {
+                loaded = true;
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            }, () => { });
         }
 
-        public void Show() { Engine.Print("ad AdMob interstitial shown"); }
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            Engine.Print("ad AdMob interstitial shown");
+        }
     }
 }

@@ -36,6 +36,11 @@ public class LibraryTests : Play
         Do("wait 0.1");
         Assert.Equal(0, Pref("Ads"));
         Assert.Single(Output.Split('\n').Where(l => l == "ad AdMob interstitial shown"));
+        // The next scene's Ads adds its own handler to the same ad, yet each load is shown once.
+        Launch();
+        Ads.Instance.showFullScreen(1);
+        Do("wait 0.1");
+        Assert.Equal(2, Output.Split('\n').Count(l => l == "ad AdMob interstitial shown"));
     }
 
     [Fact]
