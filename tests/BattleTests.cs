@@ -202,14 +202,14 @@ public class BattleTests : Play
         Assert.Equal(10, Global.map);
         Assert.Equal("NewTower", Engine.SceneName);
 
+        // No Sun saved yet: the restart puts back the 10 the wave started with.
         Launch((kw.coin, 10), ("MaxLevel", 1), (kw.endlessLevel, 9));
-        PlayerPrefs.SetInt(kw.sun, 40);
         Do("click Home.clickSurvival\nwait 83");
         Assert.Equal("LOSE", Label("txtStatus"));
         Do("click InitResult.clickSaveMe");
         Assert.Contains("gError", Sounds);
         Do("click InitResult.clickRestart\nwait 0.1");
-        Assert.Equal(40, Global.totalPrice);
+        Assert.Equal(10, Global.totalPrice);
         Do("wait 83\nclick InitResult.clickQuit\nwait 0.1");
         Assert.Equal("Home", Engine.SceneName);
         Assert.Equal(new[] { 10, 1 }, new[] { Pref(kw.sun), Pref(kw.endlessLevel) });

@@ -36,6 +36,9 @@ namespace Game.Controller
             {
                 initSurvival();
                 Global.totalPrice = PlayerPrefs.GetInt(kw.sun, 10);
+                // Saved, so that InitResult's snapshot, taken in its Start after this one (the
+                // start builds Init's object first), restarts a first wave with the same 10 sun.
+                PlayerPrefs.SetInt(kw.sun, Global.totalPrice);
             }
             else
             {
