@@ -177,6 +177,11 @@ public class BattleTests : Play
         Do("click Home.clickSurvival\nwait 1");
         Build(1, 3, 2);
         Until(() => Global.statePlayer == 3, 60);
+        // Restart replays the same wave: the count comes back with the sun.
+        Do("click InitResult.clickRestart\nwait 1");
+        Assert.Equal(new[] { 1, 10 }, new[] { Pref(kw.endlessLevel), Global.totalPrice });
+        Build(1, 3, 2);
+        Until(() => Global.statePlayer == 3, 60);
         Assert.Equal("1 waves  completed", Label("txtPlusStar").Replace("\n", " "));
         Assert.Equal(2, Pref(kw.endlessLevel));
         Assert.Equal(0, Pref(kw.sun));

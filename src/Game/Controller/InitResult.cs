@@ -20,6 +20,7 @@ namespace Game.Controller
 		public Image Star1, Star2, Star3;
 		private int preSun;
 		private string preTower;
+		private int preEndlessLevel;
 
 		// Use this for initialization
 		void Start () {
@@ -31,6 +32,7 @@ namespace Game.Controller
 				// can put it back after finish() overwrites it.
 				preSun = PlayerPrefs.GetInt(kw.sun);
 				preTower = PlayerPrefs.GetString(kw.tower);
+				preEndlessLevel = PlayerPrefs.GetInt(kw.endlessLevel);
 			}
 
 			Ads.Instance.hideBanner();
@@ -150,6 +152,7 @@ namespace Game.Controller
 				// the one finish() advanced to.
 				PlayerPrefs.SetInt(kw.sun, preSun);
 				PlayerPrefs.SetString(kw.tower, preTower);
+				PlayerPrefs.SetInt(kw.endlessLevel, preEndlessLevel);
 			}
 			SceneManager.LoadScene("Main");
 		}
