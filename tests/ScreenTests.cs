@@ -101,7 +101,7 @@ public class ScreenTests : Play
     [Fact]
     public void LevelMenuShowsThePageOfMaxLevelWithStarsAndLocks()
     {
-        Launch(("MaxLevel", 14), ("Map13", 3), (kw.coin, 42));
+        Launch(("MaxLevel", 14), ("Map13", 3), ("Map1", 1), (kw.coin, 42));
         Do("click Home.clickMap\nwait 1");
         Assert.Equal("42", Label("txtStar"));
         Assert.Equal("sCampagn2", Picture("Level1").sprite.name);
@@ -112,6 +112,9 @@ public class ScreenTests : Play
 
         Do("click Menu.clickNext\nclick Menu.clickNext\nclick Menu.clickNext");
         Assert.Equal("sCampagn1", Picture("Level1").sprite.name);
+        // Map 1 has one star, where map 13 had three.
+        Assert.Equal(Color.yellow, Picture("Level1Star1").color);
+        Assert.NotEqual(Color.yellow, Picture("Level1Star2").color);
         Do("click Menu.clickPre");
         Assert.Equal("sCampagn4", Picture("Level1").sprite.name);
 
@@ -143,6 +146,8 @@ public class ScreenTests : Play
         Assert.InRange(Camera.main.transform.position.x, -1.95f, -1.85f);
         // The lane-3 enemy bites the 5-health tower down; it is back 3 s later.
         Until(() => Towers[0].transform.position.x < -10, 10);
+        // It goes on firing from where it is parked, at an enemy that has walked past it.
+        Walker(2, 3, -18);
         Do("wait 2.9");
         Assert.True(Towers[0].transform.position.x < -10);
         Do("wait 0.2");
@@ -158,5 +163,10 @@ public class ScreenTests : Play
         Launch(("MaxLevel", 14));
         Do("click Home.clickPlay\nwait 0.6");
         Assert.Equal("Main", Engine.SceneName);
+
+        Launch(("MaxLevel", 29));
+        Do("click Home.clickPlay\nwait 0.6");
+        Assert.Equal("NewTower", Engine.SceneName);
+        Assert.Equal(28, Towers[0].mTower.state);
     }
 }

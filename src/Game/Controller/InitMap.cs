@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 using Game.Model;
 namespace Game.Controller
@@ -33,9 +34,8 @@ namespace Game.Controller
                 wave = new WaveModel();
                 listen = new List<EnemyModel>();
 
-                // float.Parse follows the current culture, so a decimal point in Time can fail
-                // under cultures that use a comma.
-                wave.time = float.Parse(item.Attribute("Time").Value);
+                // The map files write Time with a decimal point, whatever the player's culture.
+                wave.time = float.Parse(item.Attribute("Time").Value, CultureInfo.InvariantCulture);
                 var items1 = item.Elements("Enemy");//enemy
                 foreach (var item1 in items1)
                 {

@@ -92,6 +92,8 @@ namespace Game.Screen
 				return mOptions[19]; 
 			case 27:
 				return mOptions[20]; 
+			case 29:
+				return mOptions[21]; 
 				
 			case 31:
 				return mOptions[22]; 

@@ -161,7 +161,9 @@ namespace Game.Screen
 					childTemp.GetChild (0).gameObject.SetActive (true);
 					childTemp.GetChild (1).gameObject.SetActive (true);
 					childTemp.GetChild (2).gameObject.SetActive (true);
-					// Stars already yellow are never reset to another colour here.
+					// Stars left yellow by another page go back to white before this level's are set.
+					childTemp.GetChild (1).GetComponent<Image> ().color = Color.white;
+					childTemp.GetChild (2).GetComponent<Image> ().color = Color.white;
 					if (phase > 0) {
 						childTemp.GetChild (0).GetComponent<Image> ().color = Color.yellow;
 						if (phase > 1) {

@@ -585,7 +585,8 @@ namespace Game.SpriteGame
 
         public void BackToIdie()
         {
-            CancelInvoke();
+            // Only a pending BackToIdie is dropped, so a queued waitInitTower still runs.
+            CancelInvoke("BackToIdie");
             this.mAni.SetInteger("State", this.mTower.state);
         }
 
@@ -624,8 +625,7 @@ namespace Game.SpriteGame
             }
             // When a replacement type is queued, the tower is parked off-screen at (-20, -20). It
             // stays active so that the 3-second Invoke can still run, and it is then replaced on
-            // the same tile. A pending BackToIdie would cancel that Invoke, so it is dropped
-            // first. Type 22 never gets a replacement.
+            // the same tile. What was pending is dropped first. Type 22 never gets a replacement.
             if (Global.newTower != 0 && this.mTower.state != 22)
             {
                 gameObject.transform.position = new Vector2(-20, -20);
