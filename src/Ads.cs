@@ -84,6 +84,9 @@ public class Ads : MonoBehaviour {
 	}
 
 	private void showFAN() {
+		if (fanBanner != null) {
+            fanBanner.Dispose();
+		}
 		fanBanner = new AdView(
 			"FAN_BANNER_PLACEMENT_ID",
 			AudienceNetwork.AdSize.BANNER_HEIGHT_50);
@@ -167,6 +170,7 @@ public class Ads : MonoBehaviour {
 		// Only a failure while the state is still 0 switches networks. Once AdMob has loaded
 		// (state 1), later failures are ignored.
 		if (Global.stateBannerAds == 0) {
+			Global.bannerView.Destroy();
 			Global.bannerView = null;
 			Global.stateBannerAds = 2;
 			showFAN();

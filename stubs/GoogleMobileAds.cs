@@ -66,6 +66,12 @@ namespace GoogleMobileAds.Api
             Shown = false;
             Engine.Print("ad AdMob banner hidden");
         }
+
+        public void Destroy()
+        {
+            Shown = false;
+            Engine.Print("ad AdMob banner destroyed");
+        }
     }
 
     public class InterstitialAd

@@ -248,6 +248,7 @@ namespace Game.Controller
             AudioManager.Instance.PlayGClick();
             Global.isPause = false;
             btnPause.GetComponent<Image>().sprite = icPause;
+            btnForWard.GetComponent<Image>().sprite = forOff;
             pnMenu.SetActive(false);
             Ads.Instance.hideBanner();
             Time.timeScale = 1f;
@@ -263,6 +264,7 @@ namespace Game.Controller
                 {
                     Global.isPause = false;
                     btnPause.GetComponent<Image>().sprite = icPause;
+                    btnForWard.GetComponent<Image>().sprite = forOff;
                     pnMenu.SetActive(false);
                     Time.timeScale = 1f;
                     Ads.Instance.hideBanner();
@@ -383,8 +385,8 @@ namespace Game.Controller
             if (!pnTower.transform.GetChild(state - 1).GetChild(3).gameObject.activeSelf)
             {
                 // Before play starts the picker is open and isGameOver is true, so tapping a slot
-                // removes that tower from the selection and shows its picker entry again. During
-                // play, tapping selects the tower for placement.
+                // removes that tower from the selection and shows its picker entry again. Otherwise,
+                // tapping selects the tower for placement, and an empty slot does nothing.
                 if (pnOption.activeSelf && Global.isGameOver)
                 {
                     if (mTowerState.Count >= state && mTowerState.Contains(mTowerState[state - 1]))
@@ -394,7 +396,7 @@ namespace Game.Controller
                         initTowerButton();
                     }
                 }
-                else
+                else if (mTowerState.Count >= state)
                 {
                     if (towerGenerateState != 0)
                     {

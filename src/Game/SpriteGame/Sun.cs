@@ -72,13 +72,18 @@ namespace Game.SpriteGame
 
         /// <summary>
         /// Gravity is switched off so the sun stays where it landed. isClick set to true suppresses
-        /// the automatic flight, so the caller is left to move it.
+        /// the automatic flight, so the caller is left to move it. A sun on its way to a corner
+        /// is not taken by the 20-second timer.
         /// </summary>
         public void stopMove(bool isClick)
         {
             isDisable = true;
             GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             GetComponent<Rigidbody2D>().gravityScale = 0.0f;
+            if (isClick == true || Global.isMarget == true)
+            {
+                CancelInvoke();
+            }
             if (Global.isMarget == true && isClick == false)
             {
                 // The force is proportional to the distance to the corner, so a sun that lands
