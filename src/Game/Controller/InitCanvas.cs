@@ -639,7 +639,7 @@ namespace Game.Controller
                         Collider2D col = Physics2D.OverlapPoint(mousePosition, 1 << LayerMask.NameToLayer("Tile"));
                         if (col != null)
                         {
-                            col.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0); ;
+                            col.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
                             if (col.GetComponent<Tile>().isHasTower)
                             {
                                 if (bottomState == 1)

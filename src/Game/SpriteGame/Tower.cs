@@ -288,7 +288,6 @@ namespace Game.SpriteGame
 
                         case 11:
                             AudioManager.Instance.PlaySLazer();
-                            pos.y = pos.y;
                             pos.x -= 0.5f;
                             initSkill(9, pos);
                             break;
