@@ -95,9 +95,9 @@ public static class Host
             if (text != null) Engine.Print("  text " + go.name + ": " + text.text.Replace("\n", " "));
             else if (image != null) Engine.Print("  image " + go.name + ": " + image.sprite?.name + " " + image.color);
             else if (tower != null && tower.mTower != null)
-                Engine.Print("  tower " + tower.mTower.state + " lane " + tower.mTower.step + " x " + go.transform.position.x.ToString("0.##") + " hp " + tower.mTower.curHeath + (tower.isDefense ? " shield" : ""));
+                Engine.Print("  tower " + tower.mTower.state + " lane " + tower.mTower.step + " x " + go.transform.position.x.ToString("0.##") + " hp " + tower.mTower.curHealth + (tower.isDefense ? " shield" : ""));
             else if (enemy != null && enemy.mModel != null)
-                Engine.Print("  enemy " + enemy.mModel.state + " lane " + enemy.mModel.step + " x " + go.transform.position.x.ToString("0.##") + " hp " + enemy.mModel.curHeath);
+                Engine.Print("  enemy " + enemy.mModel.state + " lane " + enemy.mModel.step + " x " + go.transform.position.x.ToString("0.##") + " hp " + enemy.mModel.curHealth);
             else if (go.GetComponent<Sun>() != null) Engine.Print("  sun at " + (Vector2)go.transform.position);
             else if (go.GetComponent<AudioSource>() is AudioSource audio && audio.isPlaying) Engine.Print("  sound " + audio.clip?.name);
             else if (sprite != null && sprite.color.a > 0 && go.GetComponent<Tile>() != null) Engine.Print("  tile " + go.name + " " + sprite.color);

@@ -29,10 +29,10 @@ public class Global {
     public static int newTower;
 
     /// <summary>
-    /// enemyHeath and enemySpeed are indexed by enemy type and hold 15 entries each. Index 0 is
+    /// enemyHealth and enemySpeed are indexed by enemy type and hold 15 entries each. Index 0 is
     /// unused.
     /// </summary>
-    public static int[] enemyHeath = { 0, 15, 45, 45, 90, 60, 120, 45, 45, 45, 15, 150, 30, 180, 700 };
+    public static int[] enemyHealth = { 0, 15, 45, 45, 90, 60, 120, 45, 45, 45, 15, 150, 30, 180, 700 };
     public static float[] enemySpeed = { 0, 0.015f, 0.015f, 0.025f, 0.015f, 0.03f, 0.015f, 0.015f, 0.015f, 0.015f, 0.015f, 0.025f, 0.015f, 0.015f, 0.0125f };
 
     public static int statePlayer = 0;

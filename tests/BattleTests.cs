@@ -67,7 +67,7 @@ public class BattleTests : Play
         Build(2, 1, 0);
         Build(1, 1, 0);
         Assert.True(TowerOn(1, 0).isDefense);
-        Assert.Equal(45, TowerOn(1, 0).mTower.curHeath);
+        Assert.Equal(45, TowerOn(1, 0).mTower.curHealth);
         Assert.Equal(55, Global.totalPrice);
     }
 
@@ -82,7 +82,7 @@ public class BattleTests : Play
 
         Do("click InitCanvas.clickBottom 3\ndrag 0 -4.5 " + Column(4) + " " + Lane(2));
         Assert.Equal(27, TowerOn(2, 4).mTower.state);
-        Assert.Equal(4, TowerOn(2, 4).mTower.dame);
+        Assert.Equal(4, TowerOn(2, 4).mTower.damage);
         Assert.Equal(6, Global.totalPrice);
         Assert.Equal(90, Pref(kw.coin));
 
@@ -127,7 +127,7 @@ public class BattleTests : Play
         Assert.Equal(2, Enemies[0].mModel.step);
         Assert.True(Enemies[0].transform.position.x > 7);
         Do("wait 10");
-        Assert.True(Enemies[0].mModel.curHeath < 15);
+        Assert.True(Enemies[0].mModel.curHealth < 15);
         Do("wait 10");
         Assert.Single(Active(ObjectPoolerManager.Instance.SunPooler));
         Do("tap " + Column(0) + " " + Active(ObjectPoolerManager.Instance.SunPooler)[0].transform.position.y + "\nwait 3");

@@ -99,11 +99,11 @@ public class LibraryTests : Play
         Assert.Contains(InitMap.map1().SelectMany(w => w.enemy), e => e.state == 14);
     }
 
-    private static Skill Shot(int state, int dame, float x, float y)
+    private static Skill Shot(int state, int damage, float x, float y)
     {
         Skill skill = ObjectPoolerManager.Instance.SkillPooler.GetPooledObject().GetComponent<Skill>();
         skill.gameObject.SetActive(true);
-        skill.setState(state, new TowerModel { dame = dame, posX = -9 });
+        skill.setState(state, new TowerModel { damage = damage, posX = -9 });
         skill.transform.position = new Vector3(x, y);
         return skill;
     }
@@ -118,7 +118,7 @@ public class LibraryTests : Play
         Skill beam = Shot(9, 2, -4, Lane(3) + 0.75f), rocket = Shot(13, 50, 3, Lane(4) + 0.75f);
         Enemy lit = Walker(1, 3, 3.5f), rocketed = Walker(1, 4, 3);
         Do("wait 0.05");
-        Assert.Equal(new[] { 13, 13, 13, 15 }, new[] { frozen, plain, lit, rocketed }.Select(e => e.mModel.curHeath));
+        Assert.Equal(new[] { 13, 13, 13, 15 }, new[] { frozen, plain, lit, rocketed }.Select(e => e.mModel.curHealth));
         Assert.False(frost.gameObject.activeSelf);
         Assert.False(bullet.gameObject.activeSelf);
         Assert.True(beam.gameObject.activeSelf);
@@ -129,16 +129,16 @@ public class LibraryTests : Play
         // Rocket blast: variant 3 reaches two lanes; variant 5 only its lane, the whole width.
         Explosion2 blast = ObjectPoolerManager.Instance.Explosion2Pooler.GetPooledObject().GetComponent<Explosion2>();
         blast.gameObject.SetActive(true);
-        blast.setState(5, new TowerModel { dame = 5 });
+        blast.setState(5, new TowerModel { damage = 5 });
         blast.transform.position = new Vector3(0, Lane(2));
         Do("wait 0.05");
-        Assert.Equal(new[] { 13, 8 }, new[] { frozen, plain }.Select(e => e.mModel.curHeath));
+        Assert.Equal(new[] { 13, 8 }, new[] { frozen, plain }.Select(e => e.mModel.curHealth));
         blast.gameObject.SetActive(true);
-        blast.setState(1, new TowerModel { dame = 10 });
+        blast.setState(1, new TowerModel { damage = 10 });
         blast.transform.position = plain.transform.position;
         Do("wait 1.1");
         Assert.False(plain.gameObject.activeSelf);
-        Assert.Equal(3, frozen.mModel.curHeath);
+        Assert.Equal(3, frozen.mModel.curHealth);
         Assert.False(blast.gameObject.activeSelf);
     }
 
@@ -154,7 +154,7 @@ public class LibraryTests : Play
         float stoppedAt = biter.transform.position.x;
         Do("wait 2");
         Assert.Equal(stoppedAt, biter.transform.position.x);
-        Assert.InRange(built.mTower.curHeath, 2, 4);
+        Assert.InRange(built.mTower.curHealth, 2, 4);
         Assert.True(built.mLineOn.gameObject.activeSelf);
         Do("wait 3");
         Assert.False(built.gameObject.activeSelf);

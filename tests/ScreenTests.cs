@@ -152,7 +152,7 @@ public class ScreenTests : Play
         Assert.True(Towers[0].transform.position.x < -10);
         Do("wait 0.2");
         Assert.Equal(12, Towers[0].mTower.state);
-        Assert.Equal(5, Towers[0].mTower.curHeath);
+        Assert.Equal(5, Towers[0].mTower.curHealth);
         Do("click InitNewTower.clickPlay\nwait 0.1");
         Assert.Equal("Main", Engine.SceneName);
 

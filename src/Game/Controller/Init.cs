@@ -47,7 +47,7 @@ namespace Game.Controller
         }
 
         /// <summary>
-        /// Puts back the towers that InitResult.saveTower wrote as state_x_y_curHeath_defenseFlag.
+        /// Puts back the towers that InitResult.saveTower wrote as state_x_y_curHealth_defenseFlag.
         /// </summary>
         private void initSurvival()
         {
@@ -67,8 +67,8 @@ namespace Game.Controller
                 GameObject tile = ValriroUtil.getObjWithPos(tiles, new Vector3(float.Parse(value[1]), float.Parse(value[2])));
                 GetComponent<InitCanvas>().initTower(int.Parse(value[0]), tile, false);
                 Tower mTower = tile.GetComponent<Tile>().mTower.GetComponent<Tower>();
-                mTower.mTower.curHeath = int.Parse(value[3]);
-                mTower.setSurvival(mTower.mTower.curHeath, value[4].Equals("1"));
+                mTower.mTower.curHealth = int.Parse(value[3]);
+                mTower.setSurvival(mTower.mTower.curHealth, value[4].Equals("1"));
             }
         }
 
@@ -90,8 +90,8 @@ namespace Game.Controller
                     EnemyModel mEnemy = InitNewTower.initEnemy(enemy.state, enemy.step).GetComponent<Enemy>().mModel;
                     if (Global.isSurvival)
                     {
-                        mEnemy.heath *= 1 + Global.survivalMode;
-                        mEnemy.curHeath = mEnemy.heath;
+                        mEnemy.health *= 1 + Global.survivalMode;
+                        mEnemy.curHealth = mEnemy.health;
                     }
                 }
             }

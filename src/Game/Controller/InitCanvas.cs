@@ -707,22 +707,22 @@ namespace Game.Controller
             // Ids 18 and 17 have extra health and id 29 has 1. Every other id has 5.
             if (state == 18)
             {
-                towerModel.heath = 40;
+                towerModel.health = 40;
             }
             else if (state == 17)
             {
-                towerModel.heath = 80;
+                towerModel.health = 80;
             }
             else if (state == 29)
             {
-                towerModel.heath = 1;
+                towerModel.health = 1;
             }
             else
             {
-                towerModel.heath = 5;
+                towerModel.health = 5;
             }
 
-            towerModel.curHeath = towerModel.heath;
+            towerModel.curHealth = towerModel.health;
             towerModel.step = tile.GetComponent<Tile>().step;
             // The sorting order follows the lane, so towers on later lanes are drawn on top.
             towerGo.GetComponent<SpriteRenderer>().sortingOrder = towerModel.step + 2;
@@ -740,7 +740,7 @@ namespace Game.Controller
             tile.GetComponent<Tile>().isHasTower = true;
             if (isDouble)
             {
-                towerGo.GetComponent<Tower>().mTower.dame *= 2;
+                towerGo.GetComponent<Tower>().mTower.damage *= 2;
             }
         }
 
@@ -754,8 +754,8 @@ namespace Game.Controller
             towerGo.SetActive(true);
             TowerModel towerModel = new TowerModel();
 
-            towerModel.heath = 1;
-            towerModel.curHeath = towerModel.heath;
+            towerModel.health = 1;
+            towerModel.curHealth = towerModel.health;
             towerModel.step = step;
             towerGo.GetComponent<SpriteRenderer>().sortingOrder = towerModel.step + 2;
             towerModel.state = 29;

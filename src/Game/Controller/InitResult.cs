@@ -103,7 +103,7 @@ namespace Game.Controller
 		}
 
 		/// <summary>
-		/// Encodes each active tower as state_x_y_curHeath_defenseFlag, joined by '*' with no
+		/// Encodes each active tower as state_x_y_curHealth_defenseFlag, joined by '*' with no
 		/// trailing separator; an empty string means no towers.
 		/// </summary>
 		private void saveTower(){
@@ -113,7 +113,7 @@ namespace Game.Controller
 				tower = tower + mTowers[i].GetComponent<Tower>().mTower.state + "_";
 				tower = tower + mTowers[i].GetComponent<Tower>().mTile.transform.position.x + "_";
 				tower = tower + mTowers[i].GetComponent<Tower>().mTile.transform.position.y + "_";
-				tower = tower + mTowers[i].GetComponent<Tower>().mTower.curHeath + "_";
+				tower = tower + mTowers[i].GetComponent<Tower>().mTower.curHealth + "_";
 				if(mTowers[i].GetComponent<Tower>().isDefense){
 					tower += "1";
 				}else{

@@ -47,7 +47,7 @@ namespace Game.Manager
                 if (System.Math.Abs(go.transform.position.x - transform.position.x) <= reachX
                     && System.Math.Abs(go.transform.position.y - transform.position.y) <= reachY)
                 {
-                    go.GetComponent<Enemy>().hurt(mModel.dame);
+                    go.GetComponent<Enemy>().hurt(mModel.damage);
                 }
             }
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Game.Model
 {
 	/// <summary>
-	/// Per-enemy data passed to Enemy.setState; curHeath starts equal to heath.
+	/// Per-enemy data passed to Enemy.setState; curHealth starts equal to health.
 	/// </summary>
 	public class EnemyModel {
 
@@ -21,15 +21,15 @@ namespace Game.Model
 			get;
 			set;
 		}
-		public int heath{
+		public int health{
 			get;
 			set;
 		}
-		public int curHeath{
+		public int curHealth{
 			get;
 			set;
 		}
-		public int dame{
+		public int damage{
 			get;
 			set;
 		}

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Game.Model
 {
 	/// <summary>
-	/// Per-tower data passed to Tower.setState; curHeath and state are what saveTower writes out.
+	/// Per-tower data passed to Tower.setState; curHealth and state are what saveTower writes out.
 	/// </summary>
 	public class TowerModel {
 
@@ -25,7 +25,7 @@ namespace Game.Model
 			get;
 			set;
 		}
-		public int dame{
+		public int damage{
 			get;
 			set;
 		}
@@ -33,11 +33,11 @@ namespace Game.Model
 			get;
 			set;
 		}
-		public int heath{
+		public int health{
 			get;
 			set;
 		}
-		public int curHeath{
+		public int curHealth{
 			get;
 			set;
 		}

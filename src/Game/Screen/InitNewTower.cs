@@ -147,16 +147,16 @@ namespace Game.Screen
 			GameObject enemy = ObjectPoolerManager.Instance.EnemyPooler.GetPooledObject();
 			enemy.SetActive(true);
 			EnemyModel mEnemy = new EnemyModel();
-			mEnemy.dame = 1;
+			mEnemy.damage = 1;
 			// States 13 and 14 get 1000 damage instead of 1.
 			if(state == 13 || state == 14){
-				mEnemy.dame = 1000;
+				mEnemy.damage = 1000;
 			}
 			mEnemy.step = step;
 			mEnemy.speed = Global.enemySpeed[state];
-			mEnemy.heath = Global.enemyHeath[state];
+			mEnemy.health = Global.enemyHealth[state];
 			mEnemy.state = state;
-			mEnemy.curHeath = mEnemy.heath;
+			mEnemy.curHealth = mEnemy.health;
 			// Higher steps draw on top, and enemies sit one order above towers on the same step.
 			enemy.GetComponent<SpriteRenderer>().sortingOrder = step + 3;
 			enemy.GetComponent<Enemy>().setState(mEnemy);
@@ -170,15 +170,15 @@ namespace Game.Screen
 			tower.SetActive(true);
 			TowerModel mTower = new TowerModel ();
 			if(state == 18){
-				mTower.heath = 20;
+				mTower.health = 20;
 			}else if(state == 17){
-				mTower.heath = 50;
+				mTower.health = 50;
 			}else if(state == 29){
-				mTower.heath = 1;
+				mTower.health = 1;
 			}else{
-				mTower.heath = 5;
+				mTower.health = 5;
 			}
-			mTower.curHeath = mTower.heath;
+			mTower.curHealth = mTower.health;
 			mTower.step = tile.GetComponent<Tile> ().step;
 			tower.GetComponent<SpriteRenderer> ().sortingOrder = mTower.step + 2;
 			mTower.state = state;
@@ -191,7 +191,7 @@ namespace Game.Screen
 			tile.GetComponent<Tile> ().mTower = tower;
 			tile.GetComponent<Tile> ().isHasTower = true;
 			if(isDouble){
-				tower.GetComponent<Tower>().mTower.dame *= 2;
+				tower.GetComponent<Tower>().mTower.damage *= 2;
 			}
 		}
 		

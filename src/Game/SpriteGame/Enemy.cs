@@ -42,9 +42,9 @@ namespace Game.SpriteGame
                 if (Time.time - lastBiteTime >= 1.0f)
                 {
                     lastBiteTime = Time.time;
-                    mTarget.mTower.curHeath -= mModel.dame;
-                    mTarget.setSurvival(mTarget.mTower.curHeath, mTarget.isDefense);
-                    if (mTarget.mTower.curHeath <= 0)
+                    mTarget.mTower.curHealth -= mModel.damage;
+                    mTarget.setSurvival(mTarget.mTower.curHealth, mTarget.isDefense);
+                    if (mTarget.mTower.curHealth <= 0)
                     {
                         mTarget.disable();
                         mTarget = null;
@@ -79,7 +79,7 @@ namespace Game.SpriteGame
                 {
                     slowTime = Time.time + 3.0f;
                 }
-                hurt(skill.mModel.dame);
+                hurt(skill.mModel.damage);
                 // The beam (9), the returning shot (11) and the mower sweep (15) go on through.
                 if (skill.mState != 9 && skill.mState != 11 && skill.mState != 15)
                 {
@@ -100,7 +100,7 @@ namespace Game.SpriteGame
                         break;
                     case 26:
                         tower.initSkill26();
-                        hurt(tower.mTower.dame);
+                        hurt(tower.mTower.damage);
                         break;
                     // The bombs blow by themselves.
                     case 21:
@@ -124,10 +124,10 @@ namespace Game.SpriteGame
             }
         }
 
-        public void hurt(int dame)
+        public void hurt(int damage)
         {
-            mModel.curHeath -= dame;
-            if (mModel.curHeath <= 0)
+            mModel.curHealth -= damage;
+            if (mModel.curHealth <= 0)
             {
                 disable();
             }

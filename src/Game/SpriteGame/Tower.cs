@@ -44,7 +44,7 @@ namespace Game.SpriteGame
         /// </summary>
         public void setDefense()
         {
-            mTower.curHeath = mTower.heath + 40;
+            mTower.curHealth = mTower.health + 40;
             mDefense.SetActive(true);
             isDefense = true;
         }
@@ -68,27 +68,27 @@ namespace Game.SpriteGame
 
             if (mTower.state == 7 || mTower.state == 19)
             {
-                mTower.dame = 1;
+                mTower.damage = 1;
             }
             else if (mTower.state == 6 || mTower.state == 12 || mTower.state == 14 || mTower.state == 9)
             {
-                mTower.dame = 3;
+                mTower.damage = 3;
             }
             else if (mTower.state == 11 || mTower.state == 5)
             {
-                mTower.dame = 12;
+                mTower.damage = 12;
             }
             else if (mTower.state == 15 || mTower.state == 21 || mTower.state == 23 || mTower.state == 25 || mTower.state == 26)
             {
-                mTower.dame = 100;
+                mTower.damage = 100;
             }
             else if (mTower.state == 29)
             {
-                mTower.dame = 300;
+                mTower.damage = 300;
             }
             else
             {
-                mTower.dame = 2;
+                mTower.damage = 2;
             }
 
             if (mTower.state == 15)
@@ -147,7 +147,7 @@ namespace Game.SpriteGame
             GetComponent<SpriteRenderer>().color = Color.white;
         }
 
-        public void setSurvival(int heath, bool isDefense)
+        public void setSurvival(int health, bool isDefense)
         {
             if (isDefense == true)
             {
@@ -155,19 +155,19 @@ namespace Game.SpriteGame
                 this.isDefense = true;
             }
 
-            // Example: base health 5 with a shield gives a maximum of 45. If curHeath is 30, the
+            // Example: base health 5 with a shield gives a maximum of 45. If curHealth is 30, the
             // green bar scale is 30 / 45 × 6 = 4 out of 6. The bar only becomes visible once
             // health is below the maximum.
-            float maxHeath = mTower.heath;
+            float maxHealth = mTower.health;
             if (isDefense)
             {
-                maxHeath += 40;
+                maxHealth += 40;
             }
-            if (heath < maxHeath)
+            if (health < maxHealth)
             {
                 mLineOn.gameObject.SetActive(true);
                 mLineOff.gameObject.SetActive(true);
-                float temp = mTower.curHeath / maxHeath;
+                float temp = mTower.curHealth / maxHealth;
                 temp *= 6.0f;
                 mLineOn.localScale = new Vector3(temp, 0.5f, 1.0f);
             }
@@ -181,7 +181,7 @@ namespace Game.SpriteGame
             {
                 StartCoroutine(shoot(this.mTower.state));
             }
-            if (isDefense == true && mTower.curHeath < mTower.heath)
+            if (isDefense == true && mTower.curHealth < mTower.health)
             {
                 isDefense = false;
                 mDefense.SetActive(false);
@@ -656,21 +656,21 @@ namespace Game.SpriteGame
             TowerModel temp = new TowerModel();
             if (state == 18)
             {
-                temp.heath = 20;
+                temp.health = 20;
             }
             else if (state == 17)
             {
-                temp.heath = 50;
+                temp.health = 50;
             }
             else if (state == 29)
             {
-                temp.heath = 1;
+                temp.health = 1;
             }
             else
             {
-                temp.heath = 5;
+                temp.health = 5;
             }
-            temp.curHeath = temp.heath;
+            temp.curHealth = temp.health;
             temp.step = tile.GetComponent<Tile>().step;
             go.GetComponent<SpriteRenderer>().sortingOrder = temp.step + 2;
             temp.state = state;
@@ -683,7 +683,7 @@ namespace Game.SpriteGame
             tile.GetComponent<Tile>().isHasTower = true;
             if (isDouble)
             {
-                go.GetComponent<Tower>().mTower.dame *= 2;
+                go.GetComponent<Tower>().mTower.damage *= 2;
             }
         }
 
