@@ -11,7 +11,7 @@ public class Global {
 
     public static int map;
     public static float[] posY = { 0.18f, 1.71f, 0.18f, -1.41f, -2.94f, -4.47f };
-    public static bool isMarget;
+    public static bool isMagnet;
     public static int totalPrice;
     /// <summary>
     /// towerPrice and towerWating are indexed by tower id and hold 29 entries each. Index 0 is 0.

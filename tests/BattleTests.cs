@@ -87,7 +87,7 @@ public class BattleTests : Play
         Assert.Equal(90, Pref(kw.coin));
 
         Do("click InitCanvas.clickBottom 5\nclick InitCanvas.clickBottom 5");
-        Assert.True(Global.isMarget);
+        Assert.True(Global.isMagnet);
         Assert.Equal(70, Pref(kw.coin));
         // The bonus sun tower drops two suns after 25 s; they fly to the corner by themselves.
         Do("wait 40");

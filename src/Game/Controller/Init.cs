@@ -27,7 +27,7 @@ namespace Game.Controller
             Global.isGameOver = true;
             Global.statePlayer = 0;
             Global.isPause = false;
-            Global.isMarget = false;
+            Global.isMagnet = false;
             // No showcase tower waits to come back in a real game.
             Global.newTower = 0;
             isAllSent = false;

@@ -502,9 +502,9 @@ namespace Game.Controller
                 // mode.
                 if (state == 5)
                 {
-                    if (!Global.isMarget)
+                    if (!Global.isMagnet)
                     {
-                        Global.isMarget = true;
+                        Global.isMagnet = true;
                         pnBottom.transform.GetChild(state - 1).GetComponent<Image>().sprite = marget;
                         pnBottom.transform.GetChild(state - 1).GetChild(0).gameObject.SetActive(false);
                         Global.totalCoin -= Global.skillPrice[state - 1];

@@ -49,10 +49,10 @@ namespace Game.Screen
 		
 		public void clickPlay(int level){
 			// Slot level counts from 1 within the page; the absolute map is level + page × 12.
-			int playLevel = PlayerPrefs.GetInt("Map" + (level+mMapState*12));
+			int stars = PlayerPrefs.GetInt("Map" + (level+mMapState*12));
 			click.Play();
 			// A level can be played if it has stars or is the current unlocked one.
-			if(playLevel != 0 || PlayerPrefs.GetInt("MaxLevel") == level + mMapState*12){
+			if(stars != 0 || PlayerPrefs.GetInt("MaxLevel") == level + mMapState*12){
 				Global.map = level + mMapState*12;
 				Invoke("changeToMain", 0.5f);
 			}
@@ -146,8 +146,8 @@ namespace Game.Screen
 			for (int i=0;i<pnMap.transform.childCount;i++) {
 				Transform childTemp = pnMap.transform.GetChild (i);
 				// Stored star count of the absolute map; 0 means not cleared.
-				int phase = PlayerPrefs.GetInt ("Map" + (i + 1 + mMapState * 12));
-				if (phase == 0) {
+				int stars = PlayerPrefs.GetInt ("Map" + (i + 1 + mMapState * 12));
+				if (stars == 0) {
 					if (unlockLevel == i + 1 + mMapState * 12) {
 						childTemp.GetComponent<Image> ().color = Color.white;
 					} else {
@@ -164,12 +164,12 @@ namespace Game.Screen
 					// Stars left yellow by another page go back to white before this level's are set.
 					childTemp.GetChild (1).GetComponent<Image> ().color = Color.white;
 					childTemp.GetChild (2).GetComponent<Image> ().color = Color.white;
-					if (phase > 0) {
+					if (stars > 0) {
 						childTemp.GetChild (0).GetComponent<Image> ().color = Color.yellow;
-						if (phase > 1) {
+						if (stars > 1) {
 							childTemp.GetChild (1).GetComponent<Image> ().color = Color.yellow;
 						}
-						if (phase > 2) {
+						if (stars > 2) {
 							childTemp.GetChild (2).GetComponent<Image> ().color = Color.yellow;
 						}
 					}

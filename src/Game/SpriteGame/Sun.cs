@@ -7,27 +7,27 @@ namespace Game.SpriteGame
 {
     /// <summary>
     /// Collectible currency drop. It falls slowly until it reaches mPosY, then waits, or flies to
-    /// the collection corner when Global.isMarget is set. If nothing collects it, it disappears
+    /// the collection corner when Global.isMagnet is set. If nothing collects it, it disappears
     /// after 20 seconds.
     /// </summary>
     public class Sun : MonoBehaviour
     {
-        private bool isDisable = false;
+        private bool isStopped = false;
         public float mPosY;
-        private Vector3 mMarget;
+        private Vector3 mMagnet;
         void OnEnable()
         {
-            isDisable = false;
+            isStopped = false;
             GetComponent<Rigidbody2D>().gravityScale = 0.03f;
             Invoke("disable", 20f);
         }
 
         void Update()
         {
-            // The sun is collected once it has stopped (isDisable) and reached the corner near
+            // The sun is collected once it has stopped (isStopped) and reached the corner near
             // -CamPos. Each sun adds 5, and no more is added once the total has reached 2000, so
             // it can end at most 5 above that limit.
-            if (Global.isMarget == true && isDisable == true)
+            if (Global.isMagnet == true && isStopped == true)
             {
                 if (this.transform.position.x <= -Global.CamPos.x + 1.0f)
                 {
@@ -43,8 +43,8 @@ namespace Game.SpriteGame
                 }
             }
             // This is a second collection corner, at the top-left of the view, checked whether or
-            // not isMarget is set.
-            if (isDisable == true)
+            // not isMagnet is set.
+            if (isStopped == true)
             {
                 if (this.transform.position.x <= -Global.CamPos.x + 1.0f)
                 {
@@ -61,7 +61,7 @@ namespace Game.SpriteGame
             }
             // While it is falling, the sun stops as soon as it drops to the row height it was
             // given.
-            if (isDisable == false)
+            if (isStopped == false)
             {
                 if (this.transform.position.y <= mPosY)
                 {
@@ -77,19 +77,19 @@ namespace Game.SpriteGame
         /// </summary>
         public void stopMove(bool isClick)
         {
-            isDisable = true;
+            isStopped = true;
             GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             GetComponent<Rigidbody2D>().gravityScale = 0.0f;
-            if (isClick == true || Global.isMarget == true)
+            if (isClick == true || Global.isMagnet == true)
             {
                 CancelInvoke();
             }
-            if (Global.isMarget == true && isClick == false)
+            if (Global.isMagnet == true && isClick == false)
             {
                 // The force is proportional to the distance to the corner, so a sun that lands
                 // further away starts faster.
-                mMarget = new Vector3(-Global.CamPos.x + Camera.main.transform.position.x + 2.0f, -Global.CamPos.y + 0.5f, 0.0f);
-                Vector2 direction = mMarget - this.transform.position;
+                mMagnet = new Vector3(-Global.CamPos.x + Camera.main.transform.position.x + 2.0f, -Global.CamPos.y + 0.5f, 0.0f);
+                Vector2 direction = mMagnet - this.transform.position;
                 this.GetComponent<Rigidbody2D>().AddForce(direction * 50.0f);
             }
         }
