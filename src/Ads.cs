@@ -19,11 +19,11 @@ public class Ads : MonoBehaviour {
     public static Ads Instance { get; private set; }
 	private AdView fanBanner;
 
-	private string adUnitId1 = "ADMOB_BANNER_UNIT_ID_IOS";
-    private string adUnitId2 = "ADMOB_INTERSTITIAL_UNIT_ID";
+	private string bannerUnitId = "ADMOB_BANNER_UNIT_ID_IOS";
+    private string interstitialUnitId = "ADMOB_INTERSTITIAL_UNIT_ID";
 
-	private string android_ads1 = "ADMOB_BANNER_UNIT_ID_ANDROID";
-	private string android_ads2 = "ADMOB_INTERSTITIAL_UNIT_ID";
+	private string androidBannerUnitId = "ADMOB_BANNER_UNIT_ID_ANDROID";
+	private string androidInterstitialUnitId = "ADMOB_INTERSTITIAL_UNIT_ID";
     private GameObject ads;
 	void Awake() {
 		isHide = false;
@@ -57,12 +57,12 @@ public class Ads : MonoBehaviour {
 	}
 
 	private void showAdmob() {
-		adUnitId1 = android_ads1;
+		bannerUnitId = androidBannerUnitId;
 		// stateBannerAds is 0 before any result, 1 once AdMob has loaded and 2 after AdMob failed.
 		// At 2, every showBanner goes to Audience Network.
 		if (Global.stateBannerAds != 2) {
 			if (Global.bannerView == null) {
-				Global.bannerView = new BannerView(adUnitId1, GoogleMobileAds.Api.AdSize.SmartBanner, AdPosition.Bottom);
+				Global.bannerView = new BannerView(bannerUnitId, GoogleMobileAds.Api.AdSize.SmartBanner, AdPosition.Bottom);
                 AdRequest request = new AdRequest.Builder().Build();
 				Global.bannerView.LoadAd(request);
 			} else {
@@ -139,13 +139,13 @@ public class Ads : MonoBehaviour {
     /// on every call.
     /// </summary>
     public void showFullScreen(int size) {
-        adUnitId2 = android_ads2;
+        interstitialUnitId = androidInterstitialUnitId;
         int r = PlayerPrefs.GetInt("Ads");
         r++;
         if (r >= size) {
             r = 0;
             if (Global.interstitial == null) {
-                Global.interstitial = new InterstitialAd(adUnitId2);
+                Global.interstitial = new InterstitialAd(interstitialUnitId);
             } else {
                 Global.interstitial.OnAdLoaded -= HandleAdLoaded;
             }

@@ -90,13 +90,13 @@ public class LibraryTests : Play
         Assert.Equal(3, raised);
 
         Global.map = 0;
-        List<WaveModel> waves = InitMap.map1();
+        List<WaveModel> waves = InitMap.getWaves();
         Assert.Equal(1, Global.map);
         Assert.Equal(new[] { 15f, 20f }, waves.Select(w => w.time));
         Assert.Equal(2, waves[0].enemy[0].step);
         Assert.Equal(1, Global.initEnemy[0]);
         Global.map = 48;
-        Assert.Contains(InitMap.map1().SelectMany(w => w.enemy), e => e.state == 14);
+        Assert.Contains(InitMap.getWaves().SelectMany(w => w.enemy), e => e.state == 14);
     }
 
     private static Skill Shot(int state, int damage, float x, float y)

@@ -74,7 +74,7 @@ namespace Game.Controller
 
         public void GoStart()
         {
-            StartCoroutine(sendWaves(InitMap.map1()));
+            StartCoroutine(sendWaves(InitMap.getWaves()));
         }
 
         /// <summary>

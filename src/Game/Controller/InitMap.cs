@@ -11,12 +11,9 @@ namespace Game.Controller
     /// </summary>
     public class InitMap
     {
-        public static List<WaveModel> map1()
+        public static List<WaveModel> getWaves()
         {
-            List<WaveModel> listwave = new List<WaveModel>();
-            WaveModel wave = new WaveModel();
-            List<EnemyModel> listen = new List<EnemyModel>();
-            EnemyModel enemy = new EnemyModel();
+            List<WaveModel> waves = new List<WaveModel>();
             // Map 0 is treated as map 1.
             if (Global.map == 0)
             {
@@ -26,41 +23,38 @@ namespace Game.Controller
             // If the resource is missing, xmlFile is null and the Parse call throws.
             XDocument doc = XDocument.Parse(xmlFile.text);
             var config = doc.Element("Elements");
-            var items = config.Elements("Wave");
+            var waveItems = config.Elements("Wave");
 
             // loop through the waves
-            foreach (var item in items)
+            foreach (var waveItem in waveItems)
             {
-                wave = new WaveModel();
-                listen = new List<EnemyModel>();
+                WaveModel wave = new WaveModel();
+                List<EnemyModel> enemies = new List<EnemyModel>();
 
                 // The map files write Time with a decimal point, whatever the player's culture.
-                wave.time = float.Parse(item.Attribute("Time").Value, CultureInfo.InvariantCulture);
-                var items1 = item.Elements("Enemy");//enemy
-                foreach (var item1 in items1)
+                wave.time = float.Parse(waveItem.Attribute("Time").Value, CultureInfo.InvariantCulture);
+                var enemyItems = waveItem.Elements("Enemy");
+                foreach (var enemyItem in enemyItems)
                 {
-                    enemy = initEnemy(int.Parse(item1.Attribute("State").Value), int.Parse(item1.Attribute("Step").Value));
-                    listen.Add(enemy);
+                    enemies.Add(initEnemy(int.Parse(enemyItem.Attribute("State").Value), int.Parse(enemyItem.Attribute("Step").Value)));
                 }
 
-                wave.enemy = listen;
-                listwave.Add(wave);
+                wave.enemy = enemies;
+                waves.Add(wave);
             }
             // Holds at most 14 values. An enemyPos list with more than 14 entries throws
             // IndexOutOfRangeException, and fewer leaves the rest at 0.
             Global.initEnemy = new int[14];
-            var items2 = config.Element("Total").Attribute("enemyPos").Value;
-            string[] ar2 = items2.Split(',');
-            for (int j = 0; j < ar2.Length; j++)
+            string[] enemyPos = config.Element("Total").Attribute("enemyPos").Value.Split(',');
+            for (int j = 0; j < enemyPos.Length; j++)
             {
-                Global.initEnemy[j] = int.Parse(ar2[j]);
+                Global.initEnemy[j] = int.Parse(enemyPos[j]);
             }
-            return listwave;
+            return waves;
         }
         static EnemyModel initEnemy(int state, int step)
         {
-            EnemyModel enemy = new EnemyModel {state = state, step = step };
-            return enemy;
+            return new EnemyModel {state = state, step = step };
         }
     }
 }

@@ -19,13 +19,13 @@ namespace Game.SpriteGame
             {
                 // A single point test at the tile centre against the Tower layer is what decides
                 // whether the tile is occupied.
-                Collider2D one = Physics2D.OverlapPoint(transform.position, 1 << LayerMask.NameToLayer("Tower"));
+                Collider2D tower = Physics2D.OverlapPoint(transform.position, 1 << LayerMask.NameToLayer("Tower"));
                 var color = Color.white;
                 if (col.GetComponent<Target>().isDefense == true)
                 {
                     color = Color.red;
                 }
-                if (one != null)
+                if (tower != null)
                 {
                     if (col.GetComponent<Target>().isDefense == true)
                     {

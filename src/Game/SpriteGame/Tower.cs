@@ -428,8 +428,8 @@ namespace Game.SpriteGame
             if (Input.GetMouseButtonDown(0) && this.mAni.GetInteger("State") == 15 && targetGo == null)
             {
                 location = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                Collider2D one = Physics2D.OverlapPoint(location, 1 << LayerMask.NameToLayer("Tower"));
-                if (this.gameObject.GetComponent<BoxCollider2D>() == one)
+                Collider2D hit = Physics2D.OverlapPoint(location, 1 << LayerMask.NameToLayer("Tower"));
+                if (this.gameObject.GetComponent<BoxCollider2D>() == hit)
                 {
                     targetGo = Instantiate(TargetPre, location, Quaternion.identity) as GameObject;
                     this.GetComponent<SpriteRenderer>().color = Color.red;
@@ -459,10 +459,10 @@ namespace Game.SpriteGame
                     Invoke("BackToIdie", this.mTower.ShootWaitTime);
 
                     var touch = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                    Collider2D two = Physics2D.OverlapPoint(touch, 1 << LayerMask.NameToLayer("Tile"));
-                    if (two != null)
+                    Collider2D tile = Physics2D.OverlapPoint(touch, 1 << LayerMask.NameToLayer("Tile"));
+                    if (tile != null)
                     {
-                        two.GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
+                        tile.GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
                     }
                     isSelectBomb = false;
                     this.GetComponent<SpriteRenderer>().color = Color.white;
