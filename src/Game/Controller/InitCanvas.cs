@@ -52,14 +52,14 @@ namespace Game.Controller
             // button in pnOption, so this order and the panel layout must agree.
             mOptions = new int[] { 20, 1, 21, 18, 4, 26, 2, 6, 25, 13, 16, 17, 12, 14, 5, 19, 8, 22, 24, 9, 3, 28, 7, 10, 23, 27, 15, 11 };
 
-            intOption();
+            initOption();
             // A single reusable drag preview that follows the pointer during placement. It stays
             // hidden while nothing is being dragged.
             mGenerateGo = Instantiate(mGenerateGoPre, Vector3.zero, Quaternion.identity) as GameObject;
             mGenerateGo.SetActive(false);
         }
 
-        private void intOption()
+        private void initOption()
         {
             // A missing key reads as 0, so a first run takes the new-player branch.
             int maxLevel = PlayerPrefs.GetInt("MaxLevel");
@@ -471,7 +471,7 @@ namespace Game.Controller
                 pnBottom.transform.GetChild(5).gameObject.SetActive(true);
                 pnBottom.transform.GetChild(5).GetComponent<Text>().text = "SURVIVAL ENDLESS: "+PlayerPrefs.GetInt(kw.endlessLevel);
                 // Saves the chosen towers as "id*id*id" so that the next survival run can restore
-                // them in intOption.
+                // them in initOption.
                 string tw = string.Empty;
                 for (int i = 0; i < mTowerState.Count; i++)
                 {

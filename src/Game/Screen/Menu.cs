@@ -28,7 +28,7 @@ namespace Game.Screen
 			// Opens the page of 12 levels that holds the highest unlocked level. Example: MaxLevel
 			// 13 gives page 1.
 			mMapState = (PlayerPrefs.GetInt("MaxLevel") - 1)/12;
-			changeCampagn();
+			changeCampaign();
 			Ads.Instance.showBanner();
 		}
 
@@ -79,7 +79,7 @@ namespace Game.Screen
 			if(mMapState < 0){
 				mMapState = 3;
 			}
-			changeCampagn();
+			changeCampaign();
 		}
 		
 		public void clickNext(){
@@ -88,10 +88,10 @@ namespace Game.Screen
 			if(mMapState > 3){
 				mMapState = 0;
 			}
-			changeCampagn();
+			changeCampaign();
 		}
 
-		private void changeCampagn(){
+		private void changeCampaign(){
 			Sprite img = null;
 			switch(mMapState){
 			case 0:

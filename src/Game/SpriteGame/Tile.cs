@@ -38,14 +38,14 @@ namespace Game.SpriteGame
                 }
                 color.a = 0.5f;
                 transform.GetComponent<SpriteRenderer>().color = color;
-                Invoke("backToNomal", 3.0f);
+                Invoke("backToNormal", 3.0f);
             }
         }
 
         /// <summary>
         /// Alpha 0 hides the tile again. It does not tint it white.
         /// </summary>
-        void backToNomal()
+        void backToNormal()
         {
             CancelInvoke();
             transform.GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
@@ -55,7 +55,7 @@ namespace Game.SpriteGame
         {
             if (col.tag.Equals("Target") == true)
             {
-                backToNomal();
+                backToNormal();
             }
         }
     }

@@ -16,10 +16,10 @@ namespace Game.SpriteGame
     {
         public void setState(int time)
         {
-            StartCoroutine(coutDown(time));
+            StartCoroutine(countDown(time));
         }
 
-        private IEnumerator coutDown(int time)
+        private IEnumerator countDown(int time)
         {
             for (int i = time; i > 0; i--)
             {
