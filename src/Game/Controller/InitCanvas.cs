@@ -759,7 +759,7 @@ namespace Game.Controller
             towerModel.step = step;
             towerGo.GetComponent<SpriteRenderer>().sortingOrder = towerModel.step + 2;
             towerModel.state = 29;
-            towerModel.posX = -6.5f;
+            towerModel.posX = -Global.limitRange;
             towerGo.GetComponent<Tower>().setState(towerModel, null);
             Vector2 pos = new Vector2(towerModel.posX, Global.posY[towerModel.step] + 1);
             towerGo.transform.position = pos;
