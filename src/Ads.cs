@@ -24,12 +24,12 @@ public class Ads : MonoBehaviour {
 
 	private string androidBannerUnitId = "ADMOB_BANNER_UNIT_ID_ANDROID";
 	private string androidInterstitialUnitId = "ADMOB_INTERSTITIAL_UNIT_ID";
-    private GameObject ads;
+    private GameObject adsOff;
 	void Awake() {
 		isHide = false;
         Instance = this;
-        ads = GameObject.Find("AdsOff");
-        ads.GetComponent<Button>().onClick.AddListener(delegate () {
+        adsOff = GameObject.Find("AdsOff");
+        adsOff.GetComponent<Button>().onClick.AddListener(delegate () {
             clickAds();
         });
     }
@@ -39,14 +39,14 @@ public class Ads : MonoBehaviour {
     }
 
     public void showAdsOff() {
-        if (ads != null) {
-            ads.SetActive(true);
+        if (adsOff != null) {
+            adsOff.SetActive(true);
         }
     }
 
     public void hideAdsOff() {
-        if (ads != null) {
-            ads.SetActive(false);
+        if (adsOff != null) {
+            adsOff.SetActive(false);
         }
     }
 

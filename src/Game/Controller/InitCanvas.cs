@@ -209,11 +209,11 @@ namespace Game.Controller
                         {
                             // int.Parse throws on a malformed saved entry. The list is written by
                             // clickPlay, so it only ever contains integers.
-                            int a = int.Parse(array[i]);
-                            mTowerState.Add(a);
+                            int state = int.Parse(array[i]);
+                            mTowerState.Add(state);
                             for (int j = 0; j < mOptions.Length; j++)
                             {
-                                if (a == mOptions[j])
+                                if (state == mOptions[j])
                                 {
                                     // The child index is j because picker entries follow the
                                     // mOptions order.
